@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+
+namespace ListenServerCenter
+{
+    internal class Program
+    {
+        public static void Main(string[] args)
+        {
+                bool createdNew;
+                Mutex mutex = new Mutex(false, "ListenServerCenter", out createdNew); // 创建一个互斥体          
+                if (createdNew) //自己进程未打开
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            int NetTicketWorkServerN = Process.GetProcessesByName("NetTicketWorkServer").Length;
+                            int NetTicketN = Process.GetProcessesByName("NetTicket").Length;
+                            int NetTicketVshostN = Process.GetProcessesByName("NetTicket.vshost").Length;
+                            if (NetTicketN != 0 || NetTicketVshostN != 0)
+                            {
+                                if (NetTicketWorkServerN == 0)
+                                {
+                                    Process.Start(AppDomain.CurrentDomain.BaseDirectory + "NetTicketWorkServer.exe");
+                                }
+                            }
+                            else
+                            {
+                                 KillNetTicketWork("NetTicketWorkServer");
+                                 KillNetTicketWork("KingServerCenter");  
+                                 
+                                Process.GetCurrentProcess().Kill();//自己杀掉自己
+                            }
+                            Thread.Sleep(1000);
+                        }
+
+                    }
+                    catch (Exception)
+                    {
+
+                    }
+                }
+        }
+
+
+        public static void KillNetTicketWork(string processName)
+        {
+            Process[] allNetTicket =  Process.GetProcessesByName(processName);
+             if (allNetTicket != null && allNetTicket.Length > 0)  
+             {  
+                 foreach (Process netTicket in allNetTicket)  
+                 {  
+                     netTicket.Kill();//再杀掉所有同名进程  
+                 }  
+             }  
+        }
+    }
+}
