@@ -28,8 +28,8 @@ namespace ListenServerCenter
                             }
                             else
                             {
-                                 KillNetTicketWork("NetTicketWorkServer");
-                                 KillNetTicketWork("KingServerCenter");  
+                                 KillProcesses("NetTicketWorkServer");
+                                 KillProcesses("KingServerCenter");  
                                  
                                 Process.GetCurrentProcess().Kill();//自己杀掉自己
                             }
@@ -45,14 +45,14 @@ namespace ListenServerCenter
         }
 
 
-        public static void KillNetTicketWork(string processName)
+        public static void KillProcesses(string processName)
         {
-            Process[] allNetTicket =  Process.GetProcessesByName(processName);
-             if (allNetTicket != null && allNetTicket.Length > 0)  
+            Process[] processes =  Process.GetProcessesByName(processName);
+             if (processes != null && processes.Length > 0)  
              {  
-                 foreach (Process netTicket in allNetTicket)  
+                 foreach (Process process in processes)  
                  {  
-                     netTicket.Kill();//再杀掉所有同名进程  
+                     process.Kill();//再杀掉所有同名进程  
                  }  
              }  
         }
